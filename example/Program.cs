@@ -3,6 +3,7 @@ using System;
 using UnityEngine;
 using UnityStandardAssets.CrossPlatformInput;
 
+PlayerPrefs.SetInt ("gunLevel", 3);
 var plane = new Scene ().plane;
 var rb = plane.GetComponent<Rigidbody> ();
 var fire = plane.fireButton.GetComponent<ButtonHandler> ();

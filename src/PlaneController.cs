@@ -96,6 +96,7 @@ public class PlaneController : MonoBehaviour {
 		transforming = false;
 
 		EnableAllControlles ();
+		SetFireValue ();
 
 		fireButton.GetComponent<UnityEngine.UI.Image> ().enabled = false;
 

@@ -20,4 +20,13 @@ public class PlaneControllerTests {
 		Assert.False (plane.fireButton.activeSelf || plane.fireButton.GetComponent<Image> ().enabled);
 		Assert.True (plane.flyAudio.isPlaying);
 	}
+
+	[Theory]
+	[InlineData (3, 8f)]
+	[InlineData (2, 4f)]
+	public void GunLevelSetsTheDamage (int level, float damage) {
+		PlayerPrefs.SetInt ("gunLevel", level);
+		var bullets = new Scene ().plane.bullets;
+		Assert.Equal (damage, bullets [0].GetComponent<BulletScript> ().damage);
+	}
 }
