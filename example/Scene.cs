@@ -28,7 +28,7 @@ public class Scene {
 		plane = vehicle.AddComponent<PlaneController> ();
 		plane.planeBody = body.transform;
 		plane.dragonAnimator = body.AddComponent<Animator> ();
-		plane.bullets = new [] { Gun (body, -1), Gun (body, 1) };
+		plane.bullets = new [] { Gun (body), Gun (body) };
 
 		var cam = new GameObject { tag = "MainCamera" };
 		cam.transform.position = new Vector3 (0, 2, -10);
@@ -53,7 +53,7 @@ public class Scene {
 		plane.crossHair = new GameObject ();
 		plane.crossHair.AddComponent<RectTransform> ();
 		plane.planeSlider = new GameObject ().AddComponent<Slider> ();
-		plane.planeSlider.onValueChanged.AddListener (plane.PlaneForward);
+		plane.planeSlider.onValueChanged += plane.PlaneForward;
 		plane.fireAudio = new GameObject ().AddComponent<AudioSource> ();
 		plane.flyAudio = new GameObject ().AddComponent<AudioSource> ();
 		plane.jetSource = new GameObject ().AddComponent<AudioSource> ();
@@ -77,9 +77,8 @@ public class Scene {
 		return child;
 	}
 
-	static ParticleSystem Gun (GameObject body, float x) {
+	static ParticleSystem Gun (GameObject body) {
 		var gun = Child (body);
-		gun.transform.localPosition = new Vector3 (x, 0, 0);
 		Child (gun);
 		gun.AddComponent<AudioSource> ();
 		gun.AddComponent<BulletScript> ().damage = 4;

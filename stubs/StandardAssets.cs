@@ -1,6 +1,5 @@
 // A plain stand-in for the parts of Unity's Standard Assets that PlaneController names: not the Standard Assets.
-// CrossPlatformInputManager holds the axes and buttons that example/ and tests/ set; a press or a release
-// reads as GetButtonDown or GetButtonUp in the one frame after it.
+// GetButtonDown and GetButtonUp are true in the one frame after the press or release.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -9,10 +8,7 @@ namespace UnityStandardAssets.CrossPlatformInput {
 		static Dictionary<string, float> axes = new ();
 		static Dictionary<string, (bool held, int frame)> buttons = new ();
 
-		public static void Clear () {
-			axes.Clear ();
-			buttons.Clear ();
-		}
+		public static void Clear () => (axes, buttons) = (new (), new ());
 
 		public static void SetAxis (string name, float value) => axes [name] = value;
 		public static float GetAxis (string name) => axes.GetValueOrDefault (name);

@@ -10,11 +10,7 @@ namespace UnityEngine {
 		internal static List<Component> components = new ();
 		internal static List<(Behaviour behaviour, string method, int frame)> invokes = new ();
 
-		public static void Clear () {
-			components.Clear ();
-			invokes.Clear ();
-			Time.frameCount = 0;
-		}
+		public static void Clear () => (components, invokes, Time.frameCount) = (new (), new (), 0);
 
 		public static void Step (int frames = 1) {
 			for (int i = 0; i < frames; i++) {
@@ -197,11 +193,10 @@ namespace UnityEngine {
 	}
 
 	public static class Physics {
-		// The nearest sphere on a layer in the mask that the ray enters within maxDistance.
+		// The nearest sphere on a layer in the mask that the ray, a unit direction, enters within maxDistance.
 		public static bool Raycast (Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) {
 			hitInfo = default;
 			bool found = false;
-			direction = direction * (1 / MathF.Sqrt (Vector3.Dot (direction, direction)));
 			foreach (var s in Engine.components.OfType<SphereCollider> ()) {
 				var c = s.transform.position - origin;
 				float along = Vector3.Dot (c, direction), depth = s.radius * s.radius - Vector3.Dot (c, c) + along * along;
@@ -269,26 +264,18 @@ namespace UnityEngine {
 	public class HideInInspector : Attribute {}
 }
 
-namespace UnityEngine.Events {
-	public class UnityEvent<T0> {
-		Action<T0> calls;
-		public void AddListener (Action<T0> call) => calls += call;
-		public void Invoke (T0 arg0) => calls?.Invoke (arg0);
-	}
-}
-
 namespace UnityEngine.UI {
 	public class Image : Behaviour {}
 
 	public class Slider : Behaviour {
 		float current;
-		public Events.UnityEvent<float> onValueChanged = new ();
+		public Action<float> onValueChanged;
 
 		public float value {
 			get => current;
 			set {
 				if (current != value)
-					onValueChanged.Invoke (current = value);
+					onValueChanged?.Invoke (current = value);
 			}
 		}
 	}
