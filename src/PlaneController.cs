@@ -157,7 +157,7 @@ public class PlaneController : MonoBehaviour {
 					planeBody.localEulerAngles = new Vector3 (0, 0, planeBody.localEulerAngles.z - tiltSpeedMesh);
 				if (!isAirPlaneMode) {
 					planeBody.localEulerAngles = new Vector3 (planeBody.localEulerAngles.x, planeBody.localEulerAngles.y, 
-						Mathf.Clamp (planeBody.localEulerAngles.z - tiltSpeedMesh, 0, -30));
+						Mathf.Clamp (ClampAngle (planeBody.localEulerAngles.z) - tiltSpeedMesh, -30, 0));
 				}
 				}
 				else if (h < -0.8f) {
@@ -165,7 +165,7 @@ public class PlaneController : MonoBehaviour {
 					planeBody.localEulerAngles = new Vector3 (0, 0, planeBody.localEulerAngles.z + tiltSpeedMesh);
 				if (!isAirPlaneMode) {
 					planeBody.localEulerAngles = new Vector3 (planeBody.localEulerAngles.x, planeBody.localEulerAngles.y, 
-						Mathf.Clamp (planeBody.localEulerAngles.z + tiltSpeedMesh, 0, 30));
+						Mathf.Clamp (ClampAngle (planeBody.localEulerAngles.z) + tiltSpeedMesh, 0, 30));
 				}
 				}
 		} else {

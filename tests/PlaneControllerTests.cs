@@ -36,9 +36,9 @@ public class PlaneControllerTests {
 	[Fact]
 	public void SteersBanksAndPitches () {
 		Assert.Equal ((3, 330, 0), Hold ("Horizontal", 1, 3));
-		Assert.Equal ((0, 30, 0), Hold ("Horizontal", -1, 3));
+		Assert.Equal ((0, 20, 0), Hold ("Horizontal", -1, 3));
 		var levelling = Hold ("Horizontal", 0, 1);
-		Assert.Equal (27, levelling.bank, 3);
+		Assert.Equal (18, levelling.bank, 3);
 		Assert.Equal (levelling, Hold ("Horizontal", 0.5f, 1));
 		Assert.Equal (50, Hold ("Vertical", 1, 60).pitch);
 		Assert.Equal (310, Hold ("Vertical", -1, 120).pitch);
@@ -152,7 +152,7 @@ public class PlaneControllerTests {
 	public void BankingMovesTheNewBody () {
 		var old = plane.planeBody;
 		plane.ChangePlaneBody (plane.transform.GetChild (2));
-		Assert.Equal (330, Hold ("Horizontal", 1, 1).bank);
+		Assert.Equal (350, Hold ("Horizontal", 1, 1).bank);
 		Assert.Equal (0, old.localEulerAngles.z);
 	}
 
