@@ -98,7 +98,7 @@ public class PlaneController : MonoBehaviour {
 		EnableAllControlles ();
 		SetFireValue ();
 
-		fireButton.GetComponent<UnityEngine.UI.Image> ().enabled = false;
+		fireButton.GetComponent<Image> ().enabled = false;
 
 		flyAudio.Play();
 		fireButton.SetActive (false);
